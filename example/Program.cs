@@ -2,7 +2,6 @@
 // objects when it loads as the scene file would, and passes the user's taps and the player's
 // collisions in. Commands come on standard input, one a line (README lists them).
 using System.Globalization;
-using System.Reflection;
 using Invector;
 using Invector.vCharacterController.vActions;
 using UIAnimatorCore;
