@@ -97,19 +97,17 @@ public class Jobs
 	{
 		Menu();
 		var menu = Get<MenuManager>();
-		float fx, music;
-		Do("MenuManager.Sound_Fx_On_Off", "MenuManager.Music_Fx_Off");
-		menu.audioMixer.GetFloat("vFX", out fx);
-		menu.audioMixer.GetFloat("vM", out music);
-		Assert.Equal((-88f, -88f), (fx, music));
-		Assert.Same(menu.Off_BTN_Image, menu.Sound_BTN_Image_Component.sprite);
-		Assert.Same(menu.Off_BTN_Image, menu.Music_BTN_Image_Component.sprite);
-		Do("MenuManager.Sound_Fx_On_Off", "MenuManager.Music_Fx_Off");
-		menu.audioMixer.GetFloat("vFX", out fx);
-		menu.audioMixer.GetFloat("vM", out music);
-		Assert.Equal((2f, -8f), (fx, music));
-		Assert.Same(menu.On_BTN_Image, menu.Sound_BTN_Image_Component.sprite);
-		Assert.Same(menu.On_BTN_Image, menu.Music_BTN_Image_Component.sprite);
+		void Toggle(float fx, float music, Sprite sprite)
+		{
+			Do("MenuManager.Sound_Fx_On_Off", "MenuManager.Music_Fx_Off");
+			menu.audioMixer.GetFloat("vFX", out var fxNow);
+			menu.audioMixer.GetFloat("vM", out var musicNow);
+			Assert.Equal((fx, music), (fxNow, musicNow));
+			Assert.Same(sprite, menu.Sound_BTN_Image_Component.sprite);
+			Assert.Same(sprite, menu.Music_BTN_Image_Component.sprite);
+		}
+		Toggle(-88, -88, menu.Off_BTN_Image);
+		Toggle(2, -8, menu.On_BTN_Image);
 	}
 
 	[Fact]
