@@ -109,8 +109,8 @@ public static class Host
 	{
 		foreach (var f in script.GetType().GetFields().Where(f => f.FieldType.IsSubclassOf(typeof(UnityEngine.Object)) && !(UnityEngine.Object)f.GetValue(script))) {
 			var t = f.FieldType;
-			var g = Make(f.Name, null, t != typeof(GameObject));
-			var value = t == typeof(GameObject) ? g : t.IsSubclassOf(typeof(Component)) ? g.GetComponent(t) ?? g.AddComponent(t) : (UnityEngine.Object)Activator.CreateInstance(t);
+			var g = t == typeof(GameObject) || t.IsSubclassOf(typeof(Component)) ? Make(f.Name, null, t != typeof(GameObject)) : null;
+			var value = g == null ? (UnityEngine.Object)Activator.CreateInstance(t) : t == typeof(GameObject) ? g : g.GetComponent(t) ?? g.AddComponent(t);
 			value.name = f.Name;
 			f.SetValue(script, value);
 		}
