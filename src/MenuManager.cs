@@ -72,6 +72,7 @@ public class MenuManager : MonoBehaviour {
 
 
 		StartCoroutine (Wait_For_Next_Scene ("GamePlay"));
+		cashBundlesManager.cash_Animation_Delegate -= new cashBundlesManager.noParUpdateCashDelegate (Update_Cash);
 	}
 
 	public void Open_More_Apps_Link()

@@ -290,10 +290,10 @@ public class PlayerLogic : MonoBehaviour {
 			UIManager.instance.plusMedic_BTN.GetComponent<UIAnimatorCore.UIAnimator>().enabled = true;
 			UIManager.instance.refil_Health_Watch_Video_BTN.SetActive (true);
 		} 
-		else if(GameManager.instance.thirdPersonController.currentHealth <= 0)
+		else if(GameManager.instance.thirdPersonController.currentHealth <= 0 && !once)
 		{
-			// Runs on every step while health is at or below 0, so Level_Failed may be queued more
-			// than once.
+			// Queues Level_Failed once, on the first step at or below 0.
+			once = true;
 			Invoke("Level_Failed", 2.5f);
 
 			UIManager.instance.refil_Health_Watch_Video_BTN.SetActive (false);

@@ -80,6 +80,10 @@ public class Jobs
 		Assert.Null(GameObject.FindGameObjectWithTag("Menu"));
 		Do("wait 1.1");
 		Assert.Equal("GamePlay", Scene);
+		SceneManager.LoadScene("CharacterSelection");
+		Do("wait 0.1", "cashBundlesManager.Watch_Video_Confirm", "wait 1");
+		Assert.Equal("50", Obj("playerCash").GetComponent<Text>().text);
+		Assert.DoesNotContain("\nCash: ", Printed);
 	}
 
 	[Fact]
