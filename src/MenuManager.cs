@@ -61,15 +61,7 @@ public class MenuManager : MonoBehaviour {
 	{
 		button_Click.Play ();
 		PlayerPrefs.SetString ("Level", "Training");
-		GameObject music = null;
-
-		// music is always null at this point, so the lookup and destroy always run.
-		if (!music) {
-
-			music = GameObject.FindGameObjectWithTag ("Menu");
-			Destroy (music);
-		}
-
+		Destroy (GameObject.FindGameObjectWithTag ("Menu"));
 
 		StartCoroutine (Wait_For_Next_Scene ("GamePlay"));
 		cashBundlesManager.cash_Animation_Delegate -= new cashBundlesManager.noParUpdateCashDelegate (Update_Cash);
