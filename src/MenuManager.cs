@@ -23,7 +23,6 @@ public class MenuManager : MonoBehaviour {
 	public AudioSource coin_Adding_Sound;
 	public Text playerCash;
 	public int nextSceneTime;
-	AsyncOperation aSync;
 	WaitForSeconds wfs;
 	int cash;
 	int temp_Cash;

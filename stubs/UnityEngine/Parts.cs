@@ -33,8 +33,6 @@ namespace UnityEngine
 		public HeaderAttribute(string header) { }
 	}
 
-	public class AsyncOperation { }
-
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
