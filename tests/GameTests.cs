@@ -7,11 +7,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test runs the game from a fresh start through the host's commands.</summary>
-public class Jobs
+public class GameTests
 {
 	readonly StringWriter printed = new StringWriter();
 
-	public Jobs()
+	public GameTests()
 	{
 		Console.SetOut(printed);
 		Host.Start();
